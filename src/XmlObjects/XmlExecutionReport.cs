@@ -1,0 +1,6 @@
+using System.Xml.Serialization;
+
+
+namespace ActiveRoles.XmlObjects
+{
+}
