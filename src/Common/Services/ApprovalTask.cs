@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 
-using ActiveRoles.ManagementPolicies;
 
 using ActiveRoles.XmlObjects;
 using ActiveRoles.Requests;

@@ -2,10 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using ActiveRoles.ObjectModel;
-using ActiveRoles.Services;
-using ActiveRoles.Services.Ars;
-using ActiveRoles.Workflow;
 
 using ActiveRoles.XmlObjects;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ActiveRoles.ObjectModel;
 using ActiveRoles.XmlObjects;
 
 namespace ActiveRoles.Common.Services

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ActiveRoles.ObjectModel;
 using ActiveRoles.XmlObjects;
 
 namespace ActiveRoles.Common.Services

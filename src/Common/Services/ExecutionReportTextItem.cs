@@ -1,5 +1,4 @@
 using System;
-using ActiveRoles.ObjectModel;
 using ActiveRoles.XmlObjects;
 
 namespace ActiveRoles.Common.Services

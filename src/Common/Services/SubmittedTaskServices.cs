@@ -10,8 +10,6 @@ using System.Text.RegularExpressions;
 using System.Globalization;
 
 using ActiveRoles.Common.Services.Configuration;
-using ActiveRoles.Common.Services.Operations;
-using ActiveRoles.Common.Services.TaskQueue;
 using ActiveRoles.Requests;
 
 namespace ActiveRoles.Common.Services

@@ -266,14 +266,14 @@ namespace ActiveRoles.Common.Services.Configuration
             dayCount = span.Days % 7;
           }
           int dif = weekCount % Weekly.EveryWeeks;
-          // Rounds the week count up to the next active week; e.g. every 3 weeks with 4 weeks
-          // elapsed moves to week 6.
-          if (dif > 0) weekCount += (Weekly.EveryWeeks - dif);
+          // Rounds the week count up to the next active week, searched from its first day; e.g.
+          // every 3 weeks with 4 weeks elapsed moves to week 6.
+          if (dif > 0) { weekCount += (Weekly.EveryWeeks - dif); dayCount = 0; }
           DateTime firstDayThisWeek = StartDateTime.AddDays(7 * weekCount + dayCount);
 
-          // Checks up to seven days from that point and takes the first selected weekday that lies
-          // strictly after now.
-          for (int i = 0; i < 7; i++)
+          // Checks the days left in that active week and takes the first selected weekday that
+          // lies strictly after now.
+          for (int i = 0; i < 7 - dayCount; i++)
           {
             DateTime day = firstDayThisWeek.AddDays(i);
             ArsWeekDayEnum dayEnum = ArsWeeklySchedule.FromDayOfWeek(day.DayOfWeek);
@@ -285,13 +285,17 @@ namespace ActiveRoles.Common.Services.Configuration
           }
           if (nextRunTime == null)
           {
-            // If nothing in this week fits, only the single day a full period later is tried, and
-            // only when its weekday is selected.
-            DateTime dateNextTime = firstDayThisWeek.AddDays(7 * Weekly.EveryWeeks);
-            ArsWeekDayEnum day = ArsWeeklySchedule.FromDayOfWeek(dateNextTime.DayOfWeek);
-            if ((now < dateNextTime) && ((day & Weekly.WeekDays) == day))
+            // If nothing in this week fits, the first selected weekday of the next active week,
+            // a full period later, is taken.
+            DateTime nextWeek = StartDateTime.AddDays(7 * (weekCount + Weekly.EveryWeeks));
+            for (int i = 0; i < 7 && nextRunTime == null; i++)
             {
-              nextRunTime = dateNextTime;
+              DateTime dateNextTime = nextWeek.AddDays(i);
+              ArsWeekDayEnum day = ArsWeeklySchedule.FromDayOfWeek(dateNextTime.DayOfWeek);
+              if ((day & Weekly.WeekDays) == day)
+              {
+                nextRunTime = dateNextTime;
+              }
             }
           }
         }
@@ -365,7 +369,9 @@ namespace ActiveRoles.Common.Services.Configuration
               {
                 // No such day in the selected month. Get next selected month
                 int temp = month;
-                month = GetNextMonth(month, Monthly.MonthNumbers, out isNextYear);
+                // A wrap into the next year is kept once made, also by an earlier step.
+                month = GetNextMonth(month, Monthly.MonthNumbers, out bool wrapped);
+                isNextYear |= wrapped;
                 if (temp == month)
                 {
                   // No months in schedule were set

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Security.Principal;
 using System.Text;
-using ActiveRoles.ArsPowerShell;
 
 
 namespace ActiveRoles.Common.Services.Configuration

@@ -19,7 +19,7 @@ namespace ActiveRoles.Common.Services.MailNotification
                                      new KeyValuePair <string, string >("(<head>).*(</head>)",""),
                                      new KeyValuePair <string, string >("<( )*script([^>])*>","<script>"),
                                      new KeyValuePair <string, string >("(<( )*(/)( )*script( )*>)","</script>"),
-                                     new KeyValuePair <string, string >("(<script>)([^(<script>\\.</script>)])*(</script>)",""),
+                                     new KeyValuePair <string, string >("(<script>).*?(</script>)",""),
                                      new KeyValuePair <string, string >("<( )*style([^>])*>","<style>"),
                                      new KeyValuePair <string, string >("(<( )*(/)( )*style( )*>)","</style>"),
                                      new KeyValuePair <string, string >("(<style>).*(</style>)",""),
