@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Xml;
+using ActiveRoles.Common.Services;
 using ActiveRoles.XmlObjects;
 
 namespace ActiveRoles.Requests
@@ -108,6 +109,31 @@ namespace ActiveRoles.Requests
                 default:
                     return text;
             }
+        }
+    
+        /// <summary>
+        /// Writes the value in the XML form of the property's type.
+        /// </summary>
+        public static XmlUnifiedProperty ConvertUnifiedPropertyToXmlObject(UnifiedProperty property)
+        {
+            return new XmlUnifiedProperty
+            {
+                Name = property.Name,
+                Type = property.Type,
+                Value = property.Value == null ? null : ConvertArsAttributeValueToXmlObject(property.Value).XmlValue
+            };
+        }
+
+        public static UnifiedProperty ConvertXmlObjectToUnifiedProperty(XmlUnifiedProperty xmlProperty)
+        {
+            UnifiedProperty property = new UnifiedProperty(xmlProperty.Name, xmlProperty.Type);
+            if (xmlProperty.Value != null)
+            {
+                ArsAttributeType type = xmlProperty.Type == UnifiedPropertyType.DateTime ? ArsAttributeType.Date
+                    : xmlProperty.Type == UnifiedPropertyType.Boolean ? ArsAttributeType.Boolean : ArsAttributeType.String;
+                property.Value = ConvertXmlObjectToArsAttributeValue(new XmlArsAttributeValue { XmlValue = xmlProperty.Value }, type);
+            }
+            return property;
         }
     }
 }

@@ -8,7 +8,7 @@ namespace ActiveRoles.Common.Services
 		{
 			// Without task tokens the context stays uninitialized and every reply intro reads as
 			// empty.
-			if (!flags.IsTaskTokensAvaiable())
+			if (!NotificationPreviewRequestFlagsHelper.IsTaskTokensAvaiable(flags))
 				return;
 
             _contextInitialized = true;

@@ -94,7 +94,7 @@ namespace ActiveRoles.Common.Services
                 {
                     ActionButtonDefinition actionButtonDefinition = RFIButtons[i];
 
-                    if (actionButtonDefinition.Action == ApprovalButtonActions.Approve)
+                    if (actionButtonDefinition.Action == ApprovalButtonActions.Complete)
                     {
                         if (actionButtonDefinition.DisplayName.Equals("Approve",
                             StringComparison.OrdinalIgnoreCase))

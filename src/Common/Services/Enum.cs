@@ -11,6 +11,7 @@ namespace ActiveRoles.Common.Services
     public enum ArWorkflowState
     {
         None,
+        Creating = 1,
         Executing = 3,
         WaitApproval = 5,
         AdOpReady = 6,

@@ -10,7 +10,7 @@ namespace ActiveRoles.Common.Services
     /// <summary>
     /// Defines the Execution Report of an ARS operation.
     /// </summary>
-    public sealed class ExecutionReport : IEDSReportEx
+    public sealed class ExecutionReport : IEDSReportEx, IEDSReport
     {
         private const string Ver = "1.0";
 

@@ -5,7 +5,7 @@ using ActiveRoles.XmlObjects;
 
 namespace ActiveRoles.Common.Services
 {
-    public sealed class ExecutionReportSection: ExecutionReportBaseItem, IEDSReportSectionEx
+    public sealed class ExecutionReportSection: ExecutionReportBaseItem, IEDSReportSectionEx, IEDSReportSection
     {
         /// <summary>
         /// Counts the items added through the Add* methods and feeds the generated ids. It is saved

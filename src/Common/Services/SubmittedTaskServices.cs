@@ -40,6 +40,7 @@ namespace ActiveRoles.Common.Services
         public XmlObjects.XmlChangeHistoryLogClassFilter ToXmlObject()
         {
             XmlObjects.XmlChangeHistoryLogClassFilter xmlObject = new XmlObjects.XmlChangeHistoryLogClassFilter();
+            xmlObject.Name = _className;
 
             // With no attributes the array stays null rather than empty.
             if (_attributes.Count != 0)
@@ -1115,17 +1116,17 @@ namespace ActiveRoles.Common.Services
         /// </summary>
         public void AddRecipientAddress(int mailAddressType, MailAddress address)
         {
-            // The int is compared with ArsMailMessage.MailAddressType values. Any unknown type
-            // drops the address without a sign.
+            // The int is compared with MailAddressTypes values. Any unknown type drops the address
+            // without a sign.
             switch (mailAddressType)
             {
-                case (int)ArsMailMessage.MailAddressType.To:
+                case MailAddressTypes.To:
                     Addresses.Add(address);
                     break;
-                case (int)ArsMailMessage.MailAddressType.Cc:
+                case MailAddressTypes.Cc:
                     CcAddresses.Add(address);
                     break;
-                case (int)ArsMailMessage.MailAddressType.Bcc:
+                case MailAddressTypes.Bcc:
                     BccAddresses.Add(address);
                     break;
                 default:

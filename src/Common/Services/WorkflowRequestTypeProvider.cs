@@ -231,6 +231,8 @@ namespace ActiveRoles.Common.Services
                     "WorkflowTaskSearch",
                     "ExecuteTaskAction",
                     "ExecuteOperationAction",
+                    "ApplicationDataSearch",
+                    "SaveApplicationData",
                     "NotificationTemplatePreview"
                 };
             }
@@ -255,6 +257,10 @@ namespace ActiveRoles.Common.Services
                     typeof(XmlApprovalTask),
                     typeof(XmlScheduledLinkTask),
                     typeof(XmlApplicationData),
+                    typeof(XmlApplicationDataSearchRequest),
+                    typeof(XmlApplicationDataSearchResponse),
+                    typeof(XmlSaveApplicationDataRequest),
+                    typeof(XmlSaveApplicationDataResponse),
                     typeof(XmlOperationFragment),
                     typeof(XmlExecuteTaskActionRequest),
                     typeof(XmlExecuteTaskActionResponse),

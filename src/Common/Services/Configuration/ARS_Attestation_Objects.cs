@@ -529,8 +529,12 @@ namespace ActiveRoles.Common.Services.Configuration
                 catch (Exception)
                 {
                   int oldMonth = nextMonthNumber;
+                  // A wrap into the next year is kept once made, also by an earlier step.
                   if (this.ScheduleMonths != null)
-                    nextMonthNumber = ArsSchedule.GetNextMonth(nextMonthNumber, this.ScheduleMonths.MonthNumbers, out nextIsNextYear);
+                  {
+                    nextMonthNumber = ArsSchedule.GetNextMonth(nextMonthNumber, this.ScheduleMonths.MonthNumbers, out bool wrapped);
+                    nextIsNextYear |= wrapped;
+                  }
                   // If GetNextMonth returns the same month, the schedule holds only that month and
                   // the day can never occur in it, so there is no next run.
                   if (oldMonth == nextMonthNumber)  // only one month in schedule
@@ -675,8 +679,12 @@ namespace ActiveRoles.Common.Services.Configuration
               catch (Exception)
               {
                 int oldMonth = previoustMonthNumber;
+                // A wrap into the previous year is kept once made, also by an earlier step.
                 if (this.ScheduleMonths != null)
-                  previoustMonthNumber = ArsSchedule.GetPreviousMonth(previoustMonthNumber, this.ScheduleMonths.MonthNumbers, out previousIsPreviousYear);
+                {
+                  previoustMonthNumber = ArsSchedule.GetPreviousMonth(previoustMonthNumber, this.ScheduleMonths.MonthNumbers, out bool wrapped);
+                  previousIsPreviousYear |= wrapped;
+                }
                 // If GetPreviousMonth returns the same month, only one month is scheduled and the
                 // day never occurs in it, so there is no previous run.
                 if (oldMonth == previoustMonthNumber)  // only one month in schedule

@@ -573,7 +573,7 @@ namespace ActiveRoles.Common.Services.Configuration
                         {
                             // The TaskCreated wording takes only the target name. Other events
                             // also name the initiator, as argument 0.
-                            if (_eventType == EventTypes.TaskCreated)
+                            if (_eventType == TaskEvents.TaskCreated)
                             {
                                 result = string.Format(ErrorStrings.DescriptionBodyLeave1, displayName);
                                 break;
@@ -582,7 +582,7 @@ namespace ActiveRoles.Common.Services.Configuration
                                 BoldEncode(MailMessageTemplate.Decode(InitiatorDisplayName)), displayName);
                             break;
                         }
-                        if (_eventType == EventTypes.TaskCreated)
+                        if (_eventType == TaskEvents.TaskCreated)
                         {
                             result = string.Format(ErrorStrings.DescriptionBodyJoin1, displayName);
                             break;

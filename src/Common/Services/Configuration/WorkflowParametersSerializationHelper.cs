@@ -97,7 +97,7 @@ namespace ActiveRoles.Common.Services.Configuration
 
         /// <summary>
         /// Copies the script and function references and converts each value with the same syntax.
-        /// A null entry in Values makes the value converter throw.
+        /// Null entries in Values are skipped.
         /// </summary>
         public static XmlWorkflowParameterValueDefinition ConvertWorkflowParameterValueDefinitionToXmlObject(
             WorkflowParameterValueDefinition valueDefinition, string syntax)
@@ -111,7 +111,7 @@ namespace ActiveRoles.Common.Services.Configuration
             result.ScriptGuid = valueDefinition.ScriptGuid;
             result.Function = valueDefinition.Function;
 
-            foreach (var value in valueDefinition.Values)
+            foreach (var value in valueDefinition.Values.Where(e => e != null))
                 result.Values.Add(ConvertWorkflowParameterValueToXmlObject(value, syntax));
 
             return result;
