@@ -63,10 +63,10 @@ namespace ActiveRoles.Common.Services
                 // Initialized is set only after every mapped activity has data marked NotExecuted,
                 // so readers never find a mapped activity without data.
                 Initialized = true;
-                // A new instance waits for BeginExecution.
-                if (State == ArWorkflowState.None)
-                    State = ArWorkflowState.Creating;
             }
+            // A new instance waits for BeginExecution, with or without an activity map.
+            if (State == ArWorkflowState.None)
+                State = ArWorkflowState.Creating;
         }
         
         #region Public properties
