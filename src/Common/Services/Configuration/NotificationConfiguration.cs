@@ -18,8 +18,12 @@ namespace ActiveRoles.Common.Services.Configuration
         [XmlAttribute("modes")]
         public NotificationModes Modes { get; set; }
 
+        // Each kind is named here: Mono does not write or read xsi:type items below a root in a
+        // namespace, as ActivityNotificationConfiguration is.
         [XmlArray("Recipients")]
-        [XmlArrayItem("Recipient")]
+        [XmlArrayItem(typeof(SmtpAddressNotificationRecipient))]
+        [XmlArrayItem(typeof(ParticipantNotificationRecipient))]
+        [XmlArrayItem(typeof(GeneratedNotificationRecipient))]
         public NotificationRecipientCollection Recipients
         {
             get { return _recipients; }
