@@ -219,8 +219,9 @@ namespace ActiveRoles.Common.Services.Configuration
             {
                 if (!_contextInitialized) return string.Empty;
                 // Falls back to the operation's initiator display name when the loaded directory
-                // properties have no display name.
-                var value = Initiator.DisplayName;
+                // properties have no display name. The directory name comes encoded, so it is
+                // decoded before the single encode at the end.
+                var value = MailMessageTemplate.Decode(Initiator.DisplayName);
                 if (string.IsNullOrEmpty(value) && _operation.Initiator != null) value = _operation.Initiator.DisplayName;
                 return MailMessageTemplate.Encode(value);
             }
