@@ -37,6 +37,14 @@ namespace ActiveRoles.Common.Services
             return _path;
         }
 
+        /// <summary>
+        /// Mono's base class gives no file path of its own.
+        /// </summary>
+        public override string GetFilePath()
+        {
+            return _path;
+        }
+
         public override string GetRawUrl()
         {
             return _path;
