@@ -167,21 +167,13 @@ namespace ActiveRoles.Common
         }
 
         /// <summary>
-        /// Reads a SID from its "S-1-..." text or from the hex digits of its binary form.
+        /// Reads a SID from its "S-1-..." text; anything else is no SID.
         /// </summary>
         private static bool TryParseSid(string text, ref SecurityIdentifier sid)
         {
             try
             {
-                if (text.StartsWith("S-", StringComparison.OrdinalIgnoreCase))
-                {
-                    sid = new SecurityIdentifier(text);
-                    return true;
-                }
-                byte[] binary = new byte[text.Length / 2];
-                for (int i = 0; i < binary.Length; i++)
-                    binary[i] = Convert.ToByte(text.Substring(i * 2, 2), 16);
-                sid = new SecurityIdentifier(binary, 0);
+                sid = new SecurityIdentifier(text);
                 return true;
             }
             catch (Exception)
