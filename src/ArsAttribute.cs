@@ -83,7 +83,8 @@ namespace ActiveRoles
     }
 
     /// <summary>
-    /// Attributes keyed by name; names ignore case as LDAP does.
+    /// Attributes in the order they were added; a name may stand more than once, and look-ups by
+    /// name give its first entry. Names ignore case as LDAP does.
     /// </summary>
     public class ArsAttributeCollection : IEnumerable<ArsAttribute>
     {
@@ -121,12 +122,11 @@ namespace ActiveRoles
         }
 
         /// <summary>
-        /// Adds the attribute, replacing one of the same name.
+        /// Appends the attribute after those already held, also when one of the same name is there.
         /// </summary>
         public void Add(ArsAttribute attribute)
         {
             ActiveRoles.Common.ExceptionHelpers.ThrowIfNull(attribute, "attribute");
-            _attributes.RemoveAll(a => string.Equals(a.Name, attribute.Name, StringComparison.OrdinalIgnoreCase));
             _attributes.Add(attribute);
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using ActiveRoles;
 using ActiveRoles.Common.Services;
@@ -134,6 +135,22 @@ namespace Security.Tests
             var delete = Request.Create("DeleteObject");
             delete.DN = BobDN;
             Assert.Equal("<b>Delete User</b><br/>Name: Bob (x/Users)<br/>Reason: Needed<br/>", summary(delete, OperationTypes.DeleteObject, "user"));
+        }
+
+        [Fact]
+        public void MembersAddedAndRemovedInOneRequestKeepABlockEachThroughXml()
+        {
+            var request = (ModifyObjectRequest)Request.Create("ModifyObject");
+            request.DN = GroupDN;
+            request.Attributes.Add(new ArsAttribute("member", ArsAttributeType.String, ArsAttributeOperation.Add, BobDN));
+            request.Attributes.Add(new ArsAttribute("member", ArsAttributeType.String, ArsAttributeOperation.Delete, CarolDN));
+            var op = Operation.FromXml(MakeOperation(request, OperationTypes.GroupMembershipChange, "group").ToXml());
+
+            Assert.Equal("member Add " + BobDN + ", member Delete " + CarolDN, string.Join(", ",
+                ((ModifyObjectRequest)op.Request).Attributes.Select(a => a.Name + " " + a.Operation + " " + a.StringValue)));
+            Assert.Equal("<b>Add members</b><br/>Group: G1 (x/Groups)<br/>Reason: Needed<br/>Member to add: Bob (x/Users)<br/>"
+                + "<b>Remove members</b><br/>Group: G1 (x/Groups)<br/>Reason: Needed<br/>Member to remove: Carol (x/Users)<br/>",
+                new OperationContext(TaskCreated, op, null, Directory(), NotificationTemplateIDs.TaskCreated).Summary.Replace(Environment.NewLine, ""));
         }
 
         [Fact]

@@ -21,7 +21,7 @@ namespace ActiveRoles.Requests
     public static class RequestSerializationHelpers
     {
         /// <summary>
-        /// Set by the caller; null means secret values are not written.
+        /// Set by the caller; null means secret values are written in clear text.
         /// </summary>
         public static IXmlObjectEncryption Encryption { get; set; }
 
