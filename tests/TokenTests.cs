@@ -101,6 +101,7 @@ namespace Security.Tests
             var withTasks = new OperationContext(TaskCreated, op, new TaskCollection { approved }, dir, NotificationTemplateIDs.TaskCreated);
             Assert.Equal("Carol (x/Users)", withTasks.Approvers);
             Assert.Equal(Table("<td><b>mail</b></td>", "<td>carol@x</td>"), withTasks.ApproversProperties["PropertiesTable/mail"]);
+            Assert.Equal("No data available.", withTasks.ApproversProperties["PropertiesTable"]);
 
             var off = new OperationContext(NotificationPreviewRequestFlagsHelper.GetFlags("TaskCreated", ArsWorkflowType.AutomationWorkflow),
                 op, null, dir, NotificationTemplateIDs.TaskCreated);

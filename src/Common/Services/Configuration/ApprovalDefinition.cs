@@ -136,9 +136,8 @@ namespace ActiveRoles.Common.Services.Configuration
             if ( _guid == Guid.Empty )
                 return false;
 
-            // _name is never empty through the setter; a never-set name is null, which passes this
-            // check.
-            if ( _name == string.Empty )
+            // A name that was never set is null.
+            if ( string.IsNullOrEmpty( _name ) )
                 return false;
 
             return true;
@@ -171,6 +170,7 @@ namespace ActiveRoles.Common.Services.Configuration
             using ( System.IO.StringReader stringReader = new System.IO.StringReader( xml ) )
             using ( XmlTextReader xmlReader = new XmlTextReader( stringReader ) )
             {
+                xmlReader.XmlResolver = null;
                 return FromXml( xmlReader );
             }
         }

@@ -40,8 +40,8 @@ namespace ActiveRoles.Common.Services.Configuration
 
     public override int GetHashCode()
     {
-      // Suppresses the code analysis warning; does not affect serializing
-      return base.GetHashCode();
+      // Built from what Equals compares, so equal values give equal hash codes.
+      return EveryHours * 60 + EveryMinutes;
     }
   }
 

@@ -141,8 +141,8 @@ namespace ActiveRoles.Common.Services.Configuration
 
     public override int GetHashCode()
     {
-      // Suppresses the code analysis warning; does not affect serializing
-      return base.GetHashCode();
+      // Built from what Equals compares, so equal values give equal hash codes.
+      return ScheduleType == null ? 0 : ScheduleType.GetHashCode();
     }
 
     /// <summary>
@@ -462,12 +462,14 @@ namespace ActiveRoles.Common.Services.Configuration
     #region Helper methods
 
     /// <summary>
-    /// Removes seconds and milliseconds from the default start time so it starts on a whole minute.
+    /// Removes seconds, milliseconds and the ticks below a millisecond from the default start time
+    /// so it starts on a whole minute.
     /// </summary>
     private void NormalizeStartDateTime()
     {
       _startDateTime = _startDateTime.AddSeconds(-1 * _startDateTime.Second);
       _startDateTime = _startDateTime.AddMilliseconds(-1 * _startDateTime.Millisecond);
+      _startDateTime = _startDateTime.AddTicks(-1 * (_startDateTime.Ticks % TimeSpan.TicksPerMillisecond));
     }
 
     /// <summary>

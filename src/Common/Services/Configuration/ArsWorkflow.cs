@@ -137,6 +137,7 @@ namespace ActiveRoles.Common.Services.Configuration
             using ( System.IO.StringReader stringReader = new System.IO.StringReader( xml ) )
             using ( XmlTextReader xmlReader = new XmlTextReader( stringReader ) )
             {
+                xmlReader.XmlResolver = null;
                 return FromXml( xmlReader );
             }
         }

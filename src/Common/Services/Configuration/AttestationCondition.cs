@@ -44,9 +44,7 @@ namespace ActiveRoles.Common.Services.Configuration
         }
 
         /// <summary>
-        /// GetHashCode keeps the reference hash while Equals compares by value, so two equal
-        /// conditions can give different hashes; hash-based collections will not treat them as
-        /// equal.
+        /// Compares by value; GetHashCode is built from the same fields.
         /// </summary>
         public override Boolean Equals(Object obj)
         {
@@ -62,7 +60,7 @@ namespace ActiveRoles.Common.Services.Configuration
         /// <returns>A hash code for the current <see cref="AttestationCondition"/>.</returns>
         public override Int32 GetHashCode()
         {
-            return base.GetHashCode();
+            return Type ^ Scope.GetHashCode() ^ (Filter == null ? 0 : Filter.GetHashCode());
         }
 
         public Boolean Equals(AttestationCondition other)

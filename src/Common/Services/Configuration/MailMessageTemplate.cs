@@ -208,7 +208,7 @@ namespace ActiveRoles.Common.Services.Configuration
         {
             get
             {
-                if (!_contextInitialized) return string.Empty;
+                if (!_contextInitialized || _operation.Initiator == null) return string.Empty;
                 return
                     MailMessageTemplate.Encode(_operation.Initiator.FriendlyName);
             }
@@ -233,10 +233,10 @@ namespace ActiveRoles.Common.Services.Configuration
             {
                 if (!_contextInitialized) return new OperationContext.SafePropertyCollection();
                 // The initiator properties are loaded once and cached, and only when a directory
-                // object was supplied.
+                // object was supplied and the operation has an initiator.
                 if (_initiator == null)
                 {
-                    if (_dirObjHelper == null) return new OperationContext.SafePropertyCollection();
+                    if (_dirObjHelper == null || _operation.Initiator == null) return new OperationContext.SafePropertyCollection();
                     _initiator = OperationContext.InitializeObjectProperties(_operation.Initiator.DN, _operation, false, _dirObjHelper);
                     Trace.TraceInformation("[AutomationWorkflowContext.Target]: DN={0}, attributes count={1}", _operation.Initiator.DN, _initiator.Count);
                 }

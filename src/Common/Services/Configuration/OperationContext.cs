@@ -471,22 +471,22 @@ namespace ActiveRoles.Common.Services.Configuration
                     return string.Empty;
 
                 string result;
-                // Decoding undoes the encoding that TargetObjectDisplayName applied.
+                // Decoding undoes the encoding that TargetObjectDisplayName and TargetObjectType
+                // applied, so the whole result is encoded once.
                 string displayName = MailMessageTemplate.Decode(TargetObjectDisplayName);
+                string objectType = MailMessageTemplate.Decode(TargetObjectType);
 
                 switch(_operation.Type)
                 {
                     case OperationTypes.CopyObject:
                     case OperationTypes.CreateObject:
-                        // TargetObjectType is already encoded and is encoded again with the whole
-                        // result.
-                        result = string.Format(ErrorStrings.DescriptionSubjectCreate, TargetObjectType, displayName);
+                        result = string.Format(ErrorStrings.DescriptionSubjectCreate, objectType, displayName);
                         break;
                     case OperationTypes.DeleteObject:
-                        result = string.Format(ErrorStrings.DescriptionSubjectDelete, TargetObjectType, displayName);
+                        result = string.Format(ErrorStrings.DescriptionSubjectDelete, objectType, displayName);
                         break;
                     case OperationTypes.Deprovision:
-                        result = string.Format(ErrorStrings.DescriptionSubjectDeprovision, TargetObjectType, displayName);
+                        result = string.Format(ErrorStrings.DescriptionSubjectDeprovision, objectType, displayName);
                         break;
                     case OperationTypes.GroupMembershipChange:
                         // Anything other than Remove, including NoChanges, uses the add wording.
@@ -507,16 +507,16 @@ namespace ActiveRoles.Common.Services.Configuration
                         break;
                     case OperationTypes.RenameObject:
                     case OperationTypes.ModifyObject:
-                        result = string.Format(ErrorStrings.DescriptionSubjectModify, TargetObjectType, displayName);
+                        result = string.Format(ErrorStrings.DescriptionSubjectModify, objectType, displayName);
                         break;
                     case OperationTypes.MoveObject:
-                        result = string.Format(ErrorStrings.DescriptionSubjectMove, TargetObjectType, displayName);
+                        result = string.Format(ErrorStrings.DescriptionSubjectMove, objectType, displayName);
                         break;
                     case OperationTypes.UnDeleteObject:
-                        result = string.Format(ErrorStrings.DescriptionSubjectUnDelete, TargetObjectType, displayName);
+                        result = string.Format(ErrorStrings.DescriptionSubjectUnDelete, objectType, displayName);
                         break;
                     case OperationTypes.UndoDeprovision:
-                        result = string.Format(ErrorStrings.DescriptionSubjectUndoDeprovision, TargetObjectType, displayName);
+                        result = string.Format(ErrorStrings.DescriptionSubjectUndoDeprovision, objectType, displayName);
                         break;
                     default:
                             result = string.Empty;
@@ -800,6 +800,9 @@ namespace ActiveRoles.Common.Services.Configuration
 
                 string result = null;
                 string delimiter = "<br/>";
+                // The object type comes encoded; it is decoded because the whole text is encoded
+                // at the end.
+                string objectType = MailMessageTemplate.Decode(TargetObjectType);
 
                 StringBuilder builder = new StringBuilder();
                 switch(_operation.Type)
@@ -815,7 +818,7 @@ namespace ActiveRoles.Common.Services.Configuration
                                 break;
                             }
 
-                            builder.AppendFormat("<b>{0} {1}</b>", ErrorStrings.OperationSummaryCreate, TargetObjectType);
+                            builder.AppendFormat("<b>{0} {1}</b>", ErrorStrings.OperationSummaryCreate, objectType);
                             builder.AppendLine(delimiter);
 
                             builder.AppendFormat("{0} {1}", ErrorStrings.OperationSummaryName, ObjectInformation.GetFriendlyNamebyDN(createRequest.DN));
@@ -834,7 +837,7 @@ namespace ActiveRoles.Common.Services.Configuration
                                 break;
                             }
 
-                            builder.AppendFormat("<b>{0} {1}</b>", ErrorStrings.OperationSummaryCopy, TargetObjectType);
+                            builder.AppendFormat("<b>{0} {1}</b>", ErrorStrings.OperationSummaryCopy, objectType);
                             builder.AppendLine(delimiter);
 
                             builder.AppendFormat("{0} {1}", ErrorStrings.OperationSummaryName, ObjectInformation.GetFriendlyNamebyDN(copyRequest.DN));
@@ -856,7 +859,7 @@ namespace ActiveRoles.Common.Services.Configuration
                                 break;
                             }
 
-                            builder.AppendFormat("<b>{0} {1}</b>", ErrorStrings.OperationSummaryDelete, TargetObjectType);
+                            builder.AppendFormat("<b>{0} {1}</b>", ErrorStrings.OperationSummaryDelete, objectType);
                             builder.AppendLine(delimiter);
 
                             builder.AppendFormat("{0} {1}", ErrorStrings.OperationSummaryName, ObjectInformation.GetFriendlyNamebyDN(deleteRequest.DN));
@@ -875,7 +878,7 @@ namespace ActiveRoles.Common.Services.Configuration
                                 break;
                             }
 
-                            builder.AppendFormat("<b>{0} {1}</b>", ErrorStrings.OperationSummaryUnDelete, TargetObjectType);
+                            builder.AppendFormat("<b>{0} {1}</b>", ErrorStrings.OperationSummaryUnDelete, objectType);
                             builder.AppendLine(delimiter);
 
                             builder.AppendFormat("{0} {1}", ErrorStrings.OperationSummaryName, ObjectInformation.GetFriendlyNamebyDN(unDeleteRequest.DN));
@@ -897,7 +900,7 @@ namespace ActiveRoles.Common.Services.Configuration
                                 break;
                             }
 
-                            builder.AppendFormat("<b>{0} {1}</b>", ErrorStrings.OperationSummaryDeprovision, TargetObjectType);
+                            builder.AppendFormat("<b>{0} {1}</b>", ErrorStrings.OperationSummaryDeprovision, objectType);
                             builder.AppendLine(delimiter);
 
                             builder.AppendFormat("{0} {1}", ErrorStrings.OperationSummaryName, ObjectInformation.GetFriendlyNamebyDN(deprovisionRequest.DN));
@@ -1055,7 +1058,7 @@ namespace ActiveRoles.Common.Services.Configuration
                                 break;
                             }
 
-                            builder.AppendFormat("<b>{0} {1}</b>", ErrorStrings.OperationSummaryChange, TargetObjectType);
+                            builder.AppendFormat("<b>{0} {1}</b>", ErrorStrings.OperationSummaryChange, objectType);
                             builder.AppendLine(delimiter);
 
                             builder.AppendFormat("{0} {1}", ErrorStrings.OperationSummaryName, _operation.Target.FriendlyName);
@@ -1118,7 +1121,7 @@ namespace ActiveRoles.Common.Services.Configuration
                                 break;
                             }
 
-                            builder.AppendFormat("<b>{0} {1}</b>", ErrorStrings.OperationSummaryMove, TargetObjectType);
+                            builder.AppendFormat("<b>{0} {1}</b>", ErrorStrings.OperationSummaryMove, objectType);
                             builder.AppendLine(delimiter);
 
                             builder.AppendFormat("{0} {1}", ErrorStrings.OperationSummaryName, ObjectInformation.GetFriendlyNamebyDN(moveRequest.DN));
@@ -1140,7 +1143,7 @@ namespace ActiveRoles.Common.Services.Configuration
                                 break;
                             }
 
-                            builder.AppendFormat("<b>{0} {1}</b>", ErrorStrings.OperationSummaryRename, TargetObjectType);
+                            builder.AppendFormat("<b>{0} {1}</b>", ErrorStrings.OperationSummaryRename, objectType);
                             builder.AppendLine(delimiter);
 
                             builder.AppendFormat("{0} {1}", ErrorStrings.OperationSummaryName, ObjectInformation.GetFriendlyNamebyDN(renameRequest.DN));
@@ -1163,7 +1166,7 @@ namespace ActiveRoles.Common.Services.Configuration
                             }
 
                             // This heading has no <b> tags, unlike the other operation types.
-                            builder.AppendFormat("{0} {1}", ErrorStrings.OperationSummaryUnDeprovision, TargetObjectType);
+                            builder.AppendFormat("{0} {1}", ErrorStrings.OperationSummaryUnDeprovision, objectType);
                             builder.AppendLine(delimiter);
 
                             builder.AppendFormat("{0} {1}", ErrorStrings.OperationSummaryName, ObjectInformation.GetFriendlyNamebyDN(undeprovisionRequest.DN));
@@ -1776,7 +1779,8 @@ namespace ActiveRoles.Common.Services.Configuration
                         string name = parts[0];
                         string[] attributesToShow = parts.Length > 1 ? parts[1].Split(new[] { _attributeNamesDelimiter }) : null;
 
-                        if(string.Equals(name, DNStringAttributeOptions.PropertiesTable, StringComparison.OrdinalIgnoreCase))
+                        // The table format needs its column list; without one it counts as invalid.
+                        if(string.Equals(name, DNStringAttributeOptions.PropertiesTable, StringComparison.OrdinalIgnoreCase) && attributesToShow != null)
                         {
                             List<string> values = new List<string>(_objects.Count);
                             string objDN;
