@@ -83,9 +83,7 @@ namespace ActiveRoles.XmlObjects
             // The copy constructor expects a non-null source and a non-null Controls list; a null
             // in either throws NullReferenceException before the copy finishes.
             OverrideSecurityContext = obj.OverrideSecurityContext;
-            // SecurityContext is assigned by reference, so the clone and the source share one
-            // ActivitySecurityContextOptions instance and a change made through one is seen
-            // through the other.
+            // SecurityContext is an enumeration value, so the clone gets its own copy.
             SecurityContext = obj.SecurityContext;
             // Each control is copied into a new ControlDefinition, so editing a control on the
             // clone leaves the source's controls unchanged; the order of the list is kept.

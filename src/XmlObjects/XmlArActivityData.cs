@@ -4,7 +4,7 @@ using System.Xml.Serialization;
 namespace ActiveRoles.XmlObjects
 {
     /// <summary>
-    /// The root name and namespace are the same ones that XmlArWorkflowData declares.
+    /// The namespace is the same one that XmlArWorkflowData declares.
     /// </summary>
     [XmlRoot("ArActivityData", Namespace="urn:schemas-quest-com:ActiveRolesServer")]
     public class XmlArActivityData

@@ -8,7 +8,7 @@ namespace ActiveRoles.XmlObjects
   /// <summary>
   /// XmlSerializable version of the ActiveRoles.Common.Services.ArWorkflowData class.
   /// </summary>
-  [XmlRoot("ArActivityData", Namespace="urn:schemas-quest-com:ActiveRolesServer")]
+  [XmlRoot("ArWorkflowData", Namespace="urn:schemas-quest-com:ActiveRolesServer")]
   public class XmlArWorkflowData
   {
     /// <summary>
