@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Xml;
 using ActiveRoles;
@@ -113,6 +114,7 @@ namespace Security.Tests
         public void ObjectInformationNamesComeFromTheDN()
         {
             var user = new ObjectInformation { DN = @"CN=Doe\, John,OU=Sales,DC=corp,DC=com" };
+            Assert.Single(new HashSet<ObjectInformation> { user, new ObjectInformation { DN = @"cn=doe\, john,OU=Sales,DC=corp,DC=com" } });
             Assert.Equal("Doe, John (corp.com/Sales)", user.FriendlyName);
             Assert.Equal("corp.com", user.DnsDomainName);
             Assert.Equal("Doe, John", user.GetCommonDisplayName());
@@ -130,6 +132,7 @@ namespace Security.Tests
             Assert.Equal("Approval needed", HtmlUtils.GetSubjectFromTitle("<html><head><title>Approval\nneeded</title></head></html>"));
             Assert.Equal("x", HtmlUtils.HtmlToPlainText("<html><body><script>alert(1)</script>x</body></html>"));
             Assert.Equal("a\r\n\r\n1 < 2", HtmlUtils.HtmlToPlainText("<body>a<p>1 &lt; 2</p></body>"));
+            Assert.Equal("Tom & Jerry's", HtmlUtils.HtmlToPlainText("<body>Tom &amp; Jerry&#39;s</body>"));
 
             var destination = new XmlDocument();
             destination.LoadXml("<html xmlns='http://www.w3.org/1999/xhtml'><body><p>one</p></body></html>");

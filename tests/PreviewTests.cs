@@ -19,6 +19,9 @@ namespace Security.Tests
         private static readonly Lazy<MailMessageTemplateHost> _host = new Lazy<MailMessageTemplateHost>(() =>
             (MailMessageTemplateHost)ApplicationManager.GetApplicationManager().CreateObject(
                 "preview-tests", typeof(MailMessageTemplateHost), "/", Program.LayOutApplication(), false));
+        private static readonly Lazy<MailMessageTemplateHost> _mixedCaseHost = new Lazy<MailMessageTemplateHost>(() =>
+            (MailMessageTemplateHost)ApplicationManager.GetApplicationManager().CreateObject(
+                "preview-tests-mixed-case", typeof(MailMessageTemplateHost), "/Preview", Program.LayOutApplication(), false));
 
         public PreviewTests()
         {
@@ -26,10 +29,10 @@ namespace Security.Tests
             Request.RegisterRequestTypeProvider(WorkflowRequestTypeProvider.Instance);
         }
 
-        private static NotificationTemplatePreviewResponse Render(string template, bool isTraceEnabled)
+        private static NotificationTemplatePreviewResponse Render(string template, bool isTraceEnabled, MailMessageTemplateHost host = null)
         {
             NotificationTemplatePreviewRequest request = Program.CreateRequest(template);
-            string xml = _host.Value.GenerateMessage(request.ToXml(), RemotingServices.Marshal(Program.CreateDirectory()), isTraceEnabled);
+            string xml = (host ?? _host.Value).GenerateMessage(request.ToXml(), RemotingServices.Marshal(Program.CreateDirectory()), isTraceEnabled);
             request.Response.InitFromXml(xml, request);
             return request.Response;
         }
@@ -47,6 +50,8 @@ namespace Security.Tests
             Assert.Null(response.Trace);
 
             Assert.Equal(response.HtmlText, Render(template, false).HtmlText);
+            // An application path with upper-case letters finds its template page too.
+            Assert.Equal(response.HtmlText, Render(template, false, _mixedCaseHost.Value).HtmlText);
         }
 
         [Fact]

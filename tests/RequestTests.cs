@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.IO;
 using System.Net.Mail;
 using System.Xml;
+using System.Xml.Serialization;
+using ActiveRoles.Service;
 using ActiveRoles;
 using ActiveRoles.Common.Services;
 using ActiveRoles.Common.Services.Configuration;
@@ -53,6 +56,7 @@ namespace Security.Tests
             Assert.Equal(WorkflowObjectFilterOperator.And, searchBack.Filter.Operator);
             Assert.Equal("Pending", searchBack.Filter.Subfilters[0].Value);
             Assert.Equal(Monday, searchBack.Filter.Subfilters[1].Value);
+            Assert.Equal(Monday, search.Filter.Clone().Subfilters[1].Value);
 
             var taskSearch = WorkflowTaskSearchRequest.Create();
             taskSearch.Filter = WorkflowObjectFilter.CreateAttributePresent("approver");
@@ -114,6 +118,11 @@ namespace Security.Tests
             previewBack.Response.InitFromXml(preview.Response.ToXml(preview), previewBack);
             Assert.Equal("<p>Hi</p>", previewBack.Response.HtmlText);
             Assert.Equal("Approve:", previewBack.Response.ReplyApproveIntro);
+
+            var started = (List<ApprovalInitiationResponse>)new XmlSerializer(typeof(List<ApprovalInitiationResponse>)).Deserialize(new StringReader(
+                "<ArrayOfApprovalInitiationResponse><ApprovalInitiationResponse><requestId>7</requestId></ApprovalInitiationResponse>"
+                + "<ApprovalInitiationResponse><requestId>8</requestId></ApprovalInitiationResponse></ArrayOfApprovalInitiationResponse>"));
+            Assert.Equal(new[] { "7", "8" }, started.Select(r => r.RequestId));
         }
 
         [Fact]
@@ -143,6 +152,12 @@ namespace Security.Tests
                 Assert.Equal(Group, copy.Target.DN);
                 Assert.Equal(OperationTypes.SelfGroupMembershipChange, OperationTypes.DetectOperationType(copied, copy.Initiator));
             }
+
+            Assert.True(operation.AllowInitiatorCancelOperation);
+            operation.AllowInitiatorCancelOperation = false;
+            Assert.Equal("True", request.Controls.GetString("InitiatorCannotCancelOperation"));
+            Assert.False(operation.AllowInitiatorCancelOperation);
+            Assert.Null(new Operation().Clone().Request);
 
             var admin = new InitiatorInformation { DN = "CN=Admin,OU=Users,DC=x" };
             Assert.Equal(OperationTypes.GroupMembershipChange, OperationTypes.DetectOperationType(request, admin));
@@ -223,6 +238,10 @@ namespace Security.Tests
             Assert.True(task.AllowReassignment);
             Assert.False(task.AllowEscalationOnDemand);
             Assert.Equal("Escalate", task.GetLastScheduledExpirationAction());
+            // Four weekdays from a Friday morning pass the weekend and expire on Thursday morning.
+            var fourDays = new ApprovalTask();
+            fourDays.CreateFirstApprovalLevel(new EscalationLevelDefinition(0) { ScheduledExpirationPeriod = TimeSpan.FromDays(4).Ticks }, People(), friday);
+            Assert.Equal(new DateTime(2024, 1, 11, 9, 0, 0, DateTimeKind.Utc), fourDays.ApprovalExpirationTime);
 
             task.CreateApprovalLevel(new EscalationLevelDefinition(1) { AllowEscalationOnDemand = true }, People("CN=Boss,OU=Users,DC=x"),
                 friday.AddDays(3), admin, "too slow", ApprovalEscalationCause.Timeout);
@@ -260,6 +279,13 @@ namespace Security.Tests
             Assert.Equal("Approval needed", mailBack.Subject);
             Assert.Equal("Please approve.", mailBack.TextBody);
             Assert.Equal("Please approve.", mailBack.HtmlBody.DocumentElement.InnerText);
+            // A body with an XML declaration and an empty internal subset keeps its root element.
+            var strict = new XmlDocument { XmlResolver = StaticDtdResolver.Instance };
+            strict.LoadXml("<?xml version=\"1.0\"?><!DOCTYPE html PUBLIC \"-//W3C//DTD XHTML 1.0 Strict//EN\" \"http://www.w3.org/TR/xhtml1/DTD/xhtml1-strict.dtd\" []>"
+                + "<html xmlns=\"http://www.w3.org/1999/xhtml\"><head><title>Approval</title></head><body><p>Please approve.</p></body></html>");
+            mail.ArsResolver = StaticDtdResolver.Instance;
+            mail.HtmlBody = strict;
+            Assert.Equal("ApprovalPlease approve.", mail.HtmlBody.DocumentElement.InnerText);
 
             var filter = new ChangeHistoryLogFilter();
             var users = new ChangeHistoryLogClassFilter("user");

@@ -29,9 +29,10 @@ namespace ActiveRoles.Common.Services
         public void ReadXml(XmlReader reader)
         {
             // Moves past the wrapper element's start tag so that the reader is on the requestId
-            // element.
+            // element, and past its end tag after it, so that the reader is on what follows.
             reader.Read();
             this.requestId = reader.ReadElementString("requestId");
+            reader.ReadEndElement();
         }
 
         public void WriteXml(XmlWriter writer)

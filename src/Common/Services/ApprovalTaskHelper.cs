@@ -311,6 +311,7 @@ namespace ActiveRoles.Common.Services
                     newTime = newTime.AddSeconds(-1 * newTime.Second);
                     newTime = newTime.AddMilliseconds(-1 * newTime.Millisecond);
                 }
+                DayOfWeek startDay = newTime.DayOfWeek;
                 newTime = newTime.AddTicks(expirationPeriod);
                 TimeSpan span = new TimeSpan(expirationPeriod);
                 // Two weekend days are added for every whole 5 days of the period. For example, 7
@@ -318,12 +319,13 @@ namespace ActiveRoles.Common.Services
                 // makes it Wednesday 09:00.
                 int weeks = span.Days / 5;
                 newTime = newTime.AddDays(2 * weeks);
-                // A result still landing on a weekend is pushed to the following Monday, keeping
-                // its time of day.
+                // The days left over after the whole weeks skip the weekend too when they land on
+                // it or pass it (an earlier weekday than the start's), keeping the time of day.
+                // For example, 4 days from Friday end on Thursday.
                 if (newTime.DayOfWeek == DayOfWeek.Saturday)
                     newTime = newTime.AddDays(2);
-                if (newTime.DayOfWeek == DayOfWeek.Sunday)
-                    newTime = newTime.AddDays(1);
+                else if (newTime.DayOfWeek < startDay)
+                    newTime = newTime.AddDays(2);
                 return newTime;
             }
             return now.AddTicks(expirationPeriod);

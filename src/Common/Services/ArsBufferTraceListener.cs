@@ -69,8 +69,6 @@ namespace ActiveRoles.Common.Services
             {
                 var newlinePos = message.IndexOf('\n', i);
 
-                var cridx = message.IndexOf('\r', i);
-
                 // The last segment always gets a CRLF; an empty message gives no body lines at
                 // all, only the header.
                 if (newlinePos == -1)
@@ -81,9 +79,9 @@ namespace ActiveRoles.Common.Services
                     break;
                 }
                 string line = "";
-                if (cridx != -1 && (cridx + 1) == newlinePos)
+                if (newlinePos > i && message[newlinePos - 1] == '\r')
                 {
-                    line = message.Substring(i, cridx - i);
+                    line = message.Substring(i, newlinePos - 1 - i);
                 }
                 else
                 {

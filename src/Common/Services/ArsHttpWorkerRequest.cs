@@ -96,11 +96,11 @@ namespace ActiveRoles.Common.Services
         }
 
         /// <summary>
-        /// The application's folder combined with the path itself.
+        /// The application's folder combined with the path below the application's own.
         /// </summary>
         public override string MapPath(string virtualPath)
         {
-            return Path.Combine(HttpRuntime.AppDomainAppPath, virtualPath.TrimStart('/', '~').Replace('/', Path.DirectorySeparatorChar));
+            return Path.Combine(HttpRuntime.AppDomainAppPath, VirtualPathUtility.ToAppRelative(virtualPath).TrimStart('~', '/').Replace('/', Path.DirectorySeparatorChar));
         }
 
         public override void SendStatus(int statusCode, string statusDescription)

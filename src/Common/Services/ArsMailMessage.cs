@@ -107,8 +107,8 @@ namespace ActiveRoles.Common.Services
 						XmlDocumentType newDTD = xhtml.CreateDocumentType (
 						    subsetName, subsetPublicId, subsetSystemId, null);
 
-						// The doctype is detached from the copy so that FirstChild on the next
-						// steps yields the root element, not the old doctype.
+						// The old doctype is detached from the copy; only its root element is
+						// carried over.
 						XmlDocumentType oldDTD = newDocument.DocumentType;
 						newDocument.RemoveChild (oldDTD);
 
@@ -118,7 +118,7 @@ namespace ActiveRoles.Common.Services
 
 						// ImportNode is required because the node belongs to another XmlDocument
 						// and cannot be appended across documents directly.
-						XmlNode topNode = xhtml.ImportNode (newDocument.FirstChild, true);
+						XmlNode topNode = xhtml.ImportNode (newDocument.DocumentElement, true);
 						xhtml.AppendChild (topNode);
 
 						_htmlBody = xhtml;
@@ -254,8 +254,12 @@ namespace ActiveRoles.Common.Services
 			if (source == null)
 				return;
 
-			foreach (XmlMailAddress address in source)
-				destination.Add (XmlMailAddressToMailAddress (address));
+			// An entry with no address is read as absent and skipped.
+			foreach (XmlMailAddress address in source) {
+				MailAddress mailAddress = XmlMailAddressToMailAddress (address);
+				if (mailAddress != null)
+					destination.Add (mailAddress);
+			}
 		}
 	}
 }

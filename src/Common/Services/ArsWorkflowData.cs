@@ -55,6 +55,8 @@ namespace ActiveRoles.Common.Services
                 // collapse into one entry, the last one read.
                 foreach (var kvp in activityMap)
                     _activityMap[kvp.Key] = kvp.Value;
+                // The display-name view of the saved properties is built from the map.
+                _cachedSaveObjectPropertiesByDisplayName = null;
 
                 // Create all activity data once the activity map is de-serialized.
                 // This assures that none of the activity references will be null.

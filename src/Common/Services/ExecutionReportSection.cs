@@ -375,8 +375,10 @@ namespace ActiveRoles.Common.Services
         /// </summary>
         public void AddTextItem(string title, string text)
         {
-            // The generated id can collide with an item added earlier under a manual id. In that
-            // case the existing text item is reused and its title and text are overwritten.
+            // A generated id taken by an item added earlier under a manual id is skipped, so no
+            // existing item is overwritten.
+            while (GetTextItem(GetNextTextItemID()) != null)
+                _internalCount++;
             IEDSReportTextItem tmpText = AddTextItem(GetNextTextItemID());
             if (tmpText != null)
             {

@@ -180,23 +180,32 @@ namespace ActiveRoles.Common.Services
                 appDomainHelper.TraceInformation("[MailMessageTemplateHost.GenerateMessage]: Begin...");
             }
 
-            NotificationTemplatePreviewRequest request = ActiveRoles.Requests.Request.FromXml(xmlRequest) as NotificationTemplatePreviewRequest;
-            if (request == null) throw new InvalidOperationException();
-
-            ProcessRequest(request, appDomainHelper, isTraceEnabled);
-            System.Diagnostics.Trace.TraceInformation("[MailMessageTemplateHost.GenerateMessage]: end.");
-            if (isTraceEnabled && (appDomainHelper != null))
+            NotificationTemplatePreviewRequest request;
+            try
             {
-                appDomainHelper.TraceInformation("[MailMessageTemplateHost.GenerateMessage]: end.");
+                request = ActiveRoles.Requests.Request.FromXml(xmlRequest) as NotificationTemplatePreviewRequest;
+                if (request == null) throw new InvalidOperationException();
+
+                ProcessRequest(request, appDomainHelper, isTraceEnabled);
+                System.Diagnostics.Trace.TraceInformation("[MailMessageTemplateHost.GenerateMessage]: end.");
+                if (isTraceEnabled && (appDomainHelper != null))
+                {
+                    appDomainHelper.TraceInformation("[MailMessageTemplateHost.GenerateMessage]: end.");
+                }
+
+                if (isTraceEnabled)
+                {
+                    request.Response.Trace = listener.GetBuffer();
+                }
             }
-
-            // This cleanup runs only on success. If ProcessRequest throws, the listener stays
-            // registered.
-            if (isTraceEnabled)
+            finally
             {
-                request.Response.Trace = listener.GetBuffer();
-                System.Diagnostics.Trace.Listeners.Remove(listener);
-                listener.Dispose();
+                // The listener is removed and released whether or not the request succeeded.
+                if (isTraceEnabled)
+                {
+                    System.Diagnostics.Trace.Listeners.Remove(listener);
+                    listener.Dispose();
+                }
             }
 
             return request.Response.ToXml(request);
@@ -229,8 +238,8 @@ namespace ActiveRoles.Common.Services
 
         private VirtualFile GetFile(string virtualPath)
         {
-            // Lookups lower-case the path, but ProcessRequest stores previewPath exactly as
-            // combined. Only paths whose combined form is already lower-case can match.
+            // Paths are kept and looked up lower-cased, since the runtime may ask for a path in
+            // another case than the one ProcessRequest combined.
             VirtualFile result;
             lock (_files)
             {
@@ -391,19 +400,20 @@ namespace ActiveRoles.Common.Services
             // Register virtual file from source
             string fileName = GetUniqueFileName(aspxCode);
             // Relies on the unique name, so the same template source always resolves to the same
-            // virtual path and compiled page.
-            string previewPath = HostingEnvironment.VirtualPathProvider.CombineVirtualPaths(HostingEnvironment.ApplicationVirtualPath, fileName);
+            // virtual path and compiled page. The trailing slash keeps the page inside an
+            // application whose path is not the root.
+            string previewPath = HostingEnvironment.VirtualPathProvider.CombineVirtualPaths(VirtualPathUtility.AppendTrailingSlash(HostingEnvironment.ApplicationVirtualPath), fileName);
             VirtualFile file;
             lock (_files)
             {
                 // Preview can be called continuously, but not at the same moment
-                if (!_files.TryGetValue(previewPath, out file))
+                if (!_files.TryGetValue(previewPath.ToLowerInvariant(), out file))
                 {
                     // Register file
                     file = new TemplateFile(previewPath, aspxCode);
                     // The first registration for a hash wins. Later calls with the same source
                     // reuse the existing entry.
-                    _files[previewPath] = file;
+                    _files[previewPath.ToLowerInvariant()] = file;
                 }
             }
 
@@ -431,6 +441,7 @@ namespace ActiveRoles.Common.Services
                     appDomainHelper.TraceError(string.Format("[MailMessageTemplateHost.ProcessRequest]: {0}", exc.InnerException == null ? exc.Message : exc.InnerException.Message));
                 }
 
+                worker.Close();
                 // Rethrowing with "throw exc" resets the exception's stack trace to this line.
                 throw exc;
             }
@@ -445,8 +456,8 @@ namespace ActiveRoles.Common.Services
             StreamReader reader = new StreamReader(context.Output, System.Text.Encoding.UTF8);
             request.Response.HtmlText = reader.ReadToEnd();
 
-            // The worker is closed only after the output has been read. An exception before this
-            // point skips the close.
+            // The worker is closed only after the output has been read, or when the runtime
+            // throws.
             worker.Close();
 
             // Reply texts are copied only when the template set them, so the response's existing

@@ -371,9 +371,8 @@ namespace ActiveRoles.Common.Services
         /// <remarks/>
         public override int GetHashCode()
         {
-            // This base hash is identity-based, so two equal instances can have different hash
-            // codes; keep that in mind before using the type as a dictionary or set key.
-            return base.GetHashCode();
+            // Equal instances have DNs that differ at most in case, so they hash alike.
+            return _dn == null ? 0 : StringComparer.OrdinalIgnoreCase.GetHashCode(_dn);
         }
 
         /// <summary>
@@ -422,8 +421,8 @@ namespace ActiveRoles.Common.Services
             if (list1.Count != list2.Count)
                 return false;
 
-            // Equal counts plus containment of each item from the first list; duplicates are not
-            // matched one to one, so [A,A] equals [A,B] when B matches A.
+            // Equal counts plus a match for each item from the first list; a matched item of the
+            // second list is not matched again, so [A,A] equals [A,B] only when B matches A.
             foreach (ObjectInformation item1 in list1)
             {
                 bool containsItem1 = false;
@@ -432,6 +431,7 @@ namespace ActiveRoles.Common.Services
                     if (Equal(item1, item2))
                     {
                         containsItem1 = true;
+                        list2.Remove(item2);
                         break;
                     }
                 }

@@ -195,22 +195,23 @@ namespace ActiveRoles.Common.Services
         }
 
         /// <summary>
-        /// The control name says "cannot cancel" but its parsed value is returned as is; a missing
-        /// or empty control gives false, and a non-boolean string makes Boolean.Parse throw.
+        /// The control says whether the initiator cannot cancel, so its parsed value is negated; a
+        /// missing or empty control allows cancelling, and a non-boolean string makes
+        /// Boolean.Parse throw. Without a request the answer is false.
         /// </summary>
         public bool AllowInitiatorCancelOperation
         {
             get
             {
                 return Request != null
-                    && !String.IsNullOrEmpty(Request.Controls.GetString("InitiatorCannotCancelOperation"))
-                    && Boolean.Parse(Request.Controls.GetString("InitiatorCannotCancelOperation"));
+                    && (String.IsNullOrEmpty(Request.Controls.GetString("InitiatorCannotCancelOperation"))
+                    || !Boolean.Parse(Request.Controls.GetString("InitiatorCannotCancelOperation")));
             }
             set
             {
                 if (Request != null)
                 {
-                    Request.Controls.Add(ArsControl.Create("InitiatorCannotCancelOperation", value.ToString()));
+                    Request.Controls.Add(ArsControl.Create("InitiatorCannotCancelOperation", (!value).ToString()));
                 }
             }
         }
@@ -492,9 +493,8 @@ namespace ActiveRoles.Common.Services
             o.Initiator = this.Initiator;
             o.Target = this.Target;
             o.TargetLinks = this.TargetLinks;
-            // Unlike InitialRequest, this is not null-guarded, so cloning an operation without a
-            // request throws.
-            o.Request = Request.Clone();
+            if (Request != null)
+                o.Request = Request.Clone();
 
             if (InitialRequest != null)
                 o.InitialRequest = InitialRequest.Clone();

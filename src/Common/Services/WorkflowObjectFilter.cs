@@ -198,9 +198,8 @@ namespace ActiveRoles.Common.Services
             result._operator = _operator;
             result._name = _name;
             result._isAttributeFilter = _isAttributeFilter;
-            // Only a string value is copied. Any other value, such as a DateTime, becomes null in
-            // the clone.
-            result.StringValue = this.StringValue;
+            // The value, a string or a DateTime, is immutable, so the clone shares it.
+            result._value = _value;
             result._subfilters = new WorkflowObjectFilter[_subfilters.Length];
             for (int i = 0; i < _subfilters.Length; i++)
                 result._subfilters[i] = _subfilters[i].Clone();

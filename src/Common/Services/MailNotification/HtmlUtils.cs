@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Net;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Xml;
@@ -42,7 +43,6 @@ namespace ActiveRoles.Common.Services.MailNotification
                                      new KeyValuePair <string, string >("&copy;","(c)"),
                                      new KeyValuePair <string, string >("&reg;","(r)"),
                                      new KeyValuePair <string, string >("&nbsp;"," "),                                          
-                                     new KeyValuePair <string, string >("&(.{2,6});","")
                                  };
 
         public static string GetSubjectFromTitle(string html)
@@ -102,8 +102,9 @@ namespace ActiveRoles.Common.Services.MailNotification
                              RegexOptions.IgnoreCase);
             }
 
-            // Only trailing whitespace is trimmed; leading breaks added by the tag rules stay.
-            return result.TrimEnd();
+            // The other entities and character references are decoded. Only trailing whitespace
+            // is trimmed; leading breaks added by the tag rules stay.
+            return WebUtility.HtmlDecode(result).TrimEnd();
         }
 
         /// <summary>
