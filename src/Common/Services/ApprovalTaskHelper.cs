@@ -322,9 +322,7 @@ namespace ActiveRoles.Common.Services
                 // The days left over after the whole weeks skip the weekend too when they land on
                 // it or pass it (an earlier weekday than the start's), keeping the time of day.
                 // For example, 4 days from Friday end on Thursday.
-                if (newTime.DayOfWeek == DayOfWeek.Saturday)
-                    newTime = newTime.AddDays(2);
-                else if (newTime.DayOfWeek < startDay)
+                if (newTime.DayOfWeek == DayOfWeek.Saturday || newTime.DayOfWeek < startDay)
                     newTime = newTime.AddDays(2);
                 return newTime;
             }
