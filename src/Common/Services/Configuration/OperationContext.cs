@@ -338,11 +338,11 @@ namespace ActiveRoles.Common.Services.Configuration
                             // Other modifies fall through to the "no changes" text.
                             if(mReq.Attributes.Contains(AttributeNames.Name))
                             {
-                                string objectClass = null;
                                 string parentDN = null;
-                                string dn = null;
-                                DNUtils.SplitDN(mReq.DN, out objectClass, out parentDN, out dn);
-                                result = string.Format("{0}={1},{2}", dn, mReq.Attributes.GetStringValue(AttributeNames.Name), objectClass);
+                                string name = null;
+                                string rdnType = null;
+                                DNUtils.SplitDN(mReq.DN, out parentDN, out name, out rdnType);
+                                result = string.Format("{0}={1},{2}", rdnType, mReq.Attributes.GetStringValue(AttributeNames.Name), parentDN);
                             }
                             break;
                         }
@@ -1474,14 +1474,14 @@ namespace ActiveRoles.Common.Services.Configuration
         {
             string[] result = new string[DNs.Length];
 
-            string objectClass;
+            string rdnType;
             string parentDN;
-            string dn;
+            string name;
             for(int i = 0; i < DNs.Length; i++)
             {
-                DNUtils.SplitDN(DNs[i], out parentDN, out dn, out objectClass);
+                DNUtils.SplitDN(DNs[i], out parentDN, out name, out rdnType);
                 parentDN = DNUtils.GetCanonicalName(parentDN);
-                result[i] = string.Format("{0} ({1})", dn, parentDN);
+                result[i] = string.Format("{0} ({1})", name, parentDN);
             }
             return result;
         }
