@@ -85,7 +85,7 @@ namespace ActiveRoles.Common.Services.Configuration
                 if(!_contextInitialized)
                     return string.Empty;
 
-                ArsAttributeOperation member_attrOp = ArsAttributeOperation.Add;
+                ArsAttributeOperation memberOperation = ArsAttributeOperation.Add;
                 if (_operation.Type == OperationTypes.GroupMembershipChange || _operation.Type == OperationTypes.SelfGroupMembershipChange)
                 {
                     var mReq = _operation.Request as ModifyObjectRequest;
@@ -93,11 +93,11 @@ namespace ActiveRoles.Common.Services.Configuration
                     {
                         var attr = mReq.Attributes["member"];
                         if (attr != null)
-                            member_attrOp = attr.Operation;
+                            memberOperation = attr.Operation;
                     }
                 }
 
-                return MailMessageTemplate.Encode(OperationTypes.GetDisplayName(OperationTypes.DetectOperationType(_operation.Request, _operation.Initiator), member_attrOp));
+                return MailMessageTemplate.Encode(OperationTypes.GetDisplayName(OperationTypes.DetectOperationType(_operation.Request, _operation.Initiator), memberOperation));
             }
         }
 
@@ -122,23 +122,23 @@ namespace ActiveRoles.Common.Services.Configuration
                 var modReq = _operation.Request as ModifyObjectRequest;
                 if (modReq == null) return _groupMembershipChangeType;
 
-                foreach (var attriObj in modReq.Attributes)
+                foreach (var attribute in modReq.Attributes)
                 {
-                    if (string.Equals(attriObj.Name, "member", StringComparison.OrdinalIgnoreCase))
+                    if (string.Equals(attribute.Name, "member", StringComparison.OrdinalIgnoreCase))
                     {
-                        if (attriObj.Operation == ArsAttributeOperation.Add)
+                        if (attribute.Operation == ArsAttributeOperation.Add)
                         {
                             _groupMembershipChangeType = GroupMembershipChangeTypes.Add;
                             break;
                         }
-                        if (attriObj.Operation == ArsAttributeOperation.Delete)
+                        if (attribute.Operation == ArsAttributeOperation.Delete)
                         {
                             _groupMembershipChangeType = GroupMembershipChangeTypes.Remove;
                             break;
                         }
-                        if (attriObj.Operation == ArsAttributeOperation.Replace)
+                        if (attribute.Operation == ArsAttributeOperation.Replace)
                         {
-                            _groupMembershipChangeType = (attriObj.Count == 0) ? GroupMembershipChangeTypes.Remove : GroupMembershipChangeTypes.Add;
+                            _groupMembershipChangeType = (attribute.Count == 0) ? GroupMembershipChangeTypes.Remove : GroupMembershipChangeTypes.Add;
                             break;
                         }
                     }
@@ -559,14 +559,14 @@ namespace ActiveRoles.Common.Services.Configuration
                         // The key's "member/DisplayName" suffix makes the indexer resolve each
                         // member DN to a display name. The indexer returns encoded text, so it is
                         // decoded before BoldEncode.
-                        string objectsToAdd = TargetToSet[AttributeNames.Member + "/" + DNStringAttributeOptions.DisplayName];                                   
-                        objectsToAdd = BoldEncode(MailMessageTemplate.Decode(objectsToAdd));
+                        string memberNames = TargetToSet[AttributeNames.Member + "/" + DNStringAttributeOptions.DisplayName];                                   
+                        memberNames = BoldEncode(MailMessageTemplate.Decode(memberNames));
                         if (GroupMembershipChangeType == GroupMembershipChangeTypes.Remove)
                         {
-                            result = string.Format(ErrorStrings.DescriptionBodyRemoveMember, objectsToAdd, displayName);
+                            result = string.Format(ErrorStrings.DescriptionBodyRemoveMember, memberNames, displayName);
                             break;
                         }
-                        result = string.Format(ErrorStrings.DescriptionBodyAddMember, objectsToAdd, displayName);
+                        result = string.Format(ErrorStrings.DescriptionBodyAddMember, memberNames, displayName);
                         break;
                     case OperationTypes.SelfGroupMembershipChange:
                         if (GroupMembershipChangeType == GroupMembershipChangeTypes.Remove)
