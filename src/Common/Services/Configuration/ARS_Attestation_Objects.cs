@@ -465,7 +465,7 @@ namespace ActiveRoles.Common.Services.Configuration
           {
             Trace.TraceInformation("[AttestationSchedule.NextRunTime]: Monthly, StartDate={0}, Now={1}", this.StartDate.ToString("o"), nowTime.ToString("o"));
             bool nextIsNextYear = false;
-            bool isFutureDay = false;
+            bool isPastDay = false;
             bool isAfterStartTime = false;
 
             int nextDayNumber = 0;
@@ -488,7 +488,7 @@ namespace ActiveRoles.Common.Services.Configuration
               // start time already reached. In that case the run must move to a later scheduled
               // month.
               if (nextDayNumber < nowTime.Day || (nextDayNumber == nowTime.Day && isAfterStartTime != false))
-                isFutureDay = true;
+                isPastDay = true;
 
 
               // With no ScheduleMonths the month number stays 0, the final DateTime constructor
@@ -498,7 +498,7 @@ namespace ActiveRoles.Common.Services.Configuration
                 // Example: day 15, scheduled months include the current one, now is the 10th: the
                 // run stays in this month. On the 20th it moves to the next scheduled month from
                 // GetNextMonth.
-                if (ArsSchedule.IsCurrentMonth(nowTime, this.ScheduleMonths.MonthNumbers) && isFutureDay == false)
+                if (ArsSchedule.IsCurrentMonth(nowTime, this.ScheduleMonths.MonthNumbers) && isPastDay == false)
                   nextMonthNumber = nowTime.Month;
                 else
                   nextMonthNumber = ArsSchedule.GetNextMonth(nowTime.Month, this.ScheduleMonths.MonthNumbers, out nextIsNextYear);
@@ -626,25 +626,25 @@ namespace ActiveRoles.Common.Services.Configuration
           Trace.TraceInformation("[AttestationSchedule.PreviousRunTime]: Monthly, StartDate={0}, Now={1}", this.StartDate.ToString("o"), nowTime.ToString("o"));
           bool previousIsPreviousYear = false;
           bool isFutureDay = false;
-          bool isAfterStartTime = false;
+          bool isBeforeStartTime = false;
 
-          int previoustDayNumber = 0;
-          int previoustMonthNumber = 0;
-          int previoustYearNumber = 0;
+          int previousDayNumber = 0;
+          int previousMonthNumber = 0;
+          int previousYearNumber = 0;
           int startHour = this.StartDate.Hour;
           int startMinute = this.StartDate.Minute;
           // Here the flag is true when the start time is still ahead of the reference time, the
           // reverse of the flag in NextRunTime.
           if (startHour > nowTime.Hour || (startHour == nowTime.Hour && startMinute > nowTime.Minute))
-            isAfterStartTime = true;
+            isBeforeStartTime = true;
 
           if (this.ScheduleDays.Type == ArsMonthDayType.Number)
           {
-            previoustDayNumber = this.ScheduleDays.DayNumber;
+            previousDayNumber = this.ScheduleDays.DayNumber;
 
             // True when this month's occurrence is still ahead, in which case the previous run
             // lies in an earlier scheduled month.
-            if (previoustDayNumber > nowTime.Day || (previoustDayNumber == nowTime.Day && isAfterStartTime != false))
+            if (previousDayNumber > nowTime.Day || (previousDayNumber == nowTime.Day && isBeforeStartTime != false))
               isFutureDay = true;
 
             if (this.ScheduleMonths != null)
@@ -652,9 +652,9 @@ namespace ActiveRoles.Common.Services.Configuration
               // Example: day 15, reference the 20th in a scheduled month gives the current month.
               // Reference the 10th gives the previous scheduled month from GetPreviousMonth.
               if (ArsSchedule.IsCurrentMonth(nowTime, this.ScheduleMonths.MonthNumbers) && isFutureDay == false)
-                previoustMonthNumber = nowTime.Month;
+                previousMonthNumber = nowTime.Month;
               else
-                previoustMonthNumber = ArsSchedule.GetPreviousMonth(nowTime.Month, this.ScheduleMonths.MonthNumbers, out previousIsPreviousYear);
+                previousMonthNumber = ArsSchedule.GetPreviousMonth(nowTime.Month, this.ScheduleMonths.MonthNumbers, out previousIsPreviousYear);
             }
 
             // find the nearest past month with this day occurred
@@ -673,21 +673,21 @@ namespace ActiveRoles.Common.Services.Configuration
 
               try
               {
-                new DateTime(previousIsPreviousYear ? nowTime.Year - 1 : nowTime.Year, previoustMonthNumber, previoustDayNumber); //exception if wrong date like 31 february
+                new DateTime(previousIsPreviousYear ? nowTime.Year - 1 : nowTime.Year, previousMonthNumber, previousDayNumber); //exception if wrong date like 31 february
                 foundRealDate = true;
               }
               catch (Exception)
               {
-                int oldMonth = previoustMonthNumber;
+                int oldMonth = previousMonthNumber;
                 // A wrap into the previous year is kept once made, also by an earlier step.
                 if (this.ScheduleMonths != null)
                 {
-                  previoustMonthNumber = ArsSchedule.GetPreviousMonth(previoustMonthNumber, this.ScheduleMonths.MonthNumbers, out bool wrapped);
+                  previousMonthNumber = ArsSchedule.GetPreviousMonth(previousMonthNumber, this.ScheduleMonths.MonthNumbers, out bool wrapped);
                   previousIsPreviousYear |= wrapped;
                 }
                 // If GetPreviousMonth returns the same month, only one month is scheduled and the
                 // day never occurs in it, so there is no previous run.
-                if (oldMonth == previoustMonthNumber)  // only one month in schedule
+                if (oldMonth == previousMonthNumber)  // only one month in schedule
                 {
                   previousRunTime = null;
                   return previousRunTime;
@@ -698,41 +698,41 @@ namespace ActiveRoles.Common.Services.Configuration
           }
           else if (this.ScheduleDays.Type == ArsMonthDayType.WeekDay)
           {
-            previoustDayNumber = ArsSchedule.GetDayInThisMonthByScheduleDay(nowTime, this.ScheduleDays);
+            previousDayNumber = ArsSchedule.GetDayInThisMonthByScheduleDay(nowTime, this.ScheduleDays);
             if (this.ScheduleMonths != null)
             {
               if (ArsSchedule.IsCurrentMonth(nowTime, this.ScheduleMonths.MonthNumbers))
               {
                 // The current month holds the previous run when its resolved day has passed, or is
                 // today with the start time already reached.
-                if (previoustDayNumber < nowTime.Day || (previoustDayNumber == nowTime.Day && isAfterStartTime == false))
+                if (previousDayNumber < nowTime.Day || (previousDayNumber == nowTime.Day && isBeforeStartTime == false))
                 {
-                  previoustMonthNumber = nowTime.Month;
+                  previousMonthNumber = nowTime.Month;
                 }
                 else
                 {
-                  previoustMonthNumber = ArsSchedule.GetPreviousMonth(nowTime.Month, this.ScheduleMonths.MonthNumbers, out previousIsPreviousYear);
-                  DateTime previousTime = new DateTime(previousIsPreviousYear ? nowTime.Year - 1 : nowTime.Year, previoustMonthNumber, 1);   // one day for calculation
-                  previoustDayNumber = ArsSchedule.GetDayInThisMonthByScheduleDay(previousTime, this.ScheduleDays);
+                  previousMonthNumber = ArsSchedule.GetPreviousMonth(nowTime.Month, this.ScheduleMonths.MonthNumbers, out previousIsPreviousYear);
+                  DateTime previousTime = new DateTime(previousIsPreviousYear ? nowTime.Year - 1 : nowTime.Year, previousMonthNumber, 1);   // one day for calculation
+                  previousDayNumber = ArsSchedule.GetDayInThisMonthByScheduleDay(previousTime, this.ScheduleDays);
                 }
               }
               else  // not current month
               {
-                previoustMonthNumber = ArsSchedule.GetPreviousMonth(nowTime.Month, this.ScheduleMonths.MonthNumbers, out previousIsPreviousYear);
-                DateTime previousTime = new DateTime(previousIsPreviousYear ? nowTime.Year - 1 : nowTime.Year, previoustMonthNumber, 1);   // one day for calculation
-                previoustDayNumber = ArsSchedule.GetDayInThisMonthByScheduleDay(previousTime, this.ScheduleDays);
+                previousMonthNumber = ArsSchedule.GetPreviousMonth(nowTime.Month, this.ScheduleMonths.MonthNumbers, out previousIsPreviousYear);
+                DateTime previousTime = new DateTime(previousIsPreviousYear ? nowTime.Year - 1 : nowTime.Year, previousMonthNumber, 1);   // one day for calculation
+                previousDayNumber = ArsSchedule.GetDayInThisMonthByScheduleDay(previousTime, this.ScheduleDays);
               }
             }
           }
 
           if (previousIsPreviousYear)
-            previoustYearNumber = nowTime.Year - 1;
+            previousYearNumber = nowTime.Year - 1;
           else
-            previoustYearNumber = nowTime.Year;
+            previousYearNumber = nowTime.Year;
 
           // Uses the start hour and minute with zero seconds, in UTC, matching the shape returned
           // by NextRunTime.
-          previousRunTime = new DateTime(previoustYearNumber, previoustMonthNumber, previoustDayNumber, startHour, startMinute, 0, 0, DateTimeKind.Utc);
+          previousRunTime = new DateTime(previousYearNumber, previousMonthNumber, previousDayNumber, startHour, startMinute, 0, 0, DateTimeKind.Utc);
         }
       }
       catch (Exception exception)
