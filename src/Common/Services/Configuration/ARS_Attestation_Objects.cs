@@ -26,13 +26,13 @@ namespace ActiveRoles.Common.Services.Configuration
     private static XmlSerializer _serializer = new XmlSerializer(
       typeof(AttestationReviewDynamicInfo));
 
-    private AttestationReviewGroupInfo _groups;
+    private AttestationReviewGroupInfo _groupInfo;
 
     [XmlElement("GroupInfo")]
     public AttestationReviewGroupInfo GroupInfo
     {
-      get { return _groups; }
-      set { _groups = value; }
+      get { return _groupInfo; }
+      set { _groupInfo = value; }
     }
 
     /// <summary>
