@@ -65,7 +65,7 @@ namespace ActiveRoles.Common.Services.Configuration
 			{
 				// The bounds are 0 through 864000000000 ticks, which is 24 hours, so a time of
 				// exactly 24:00:00 is still accepted.
-				if ((value.Ticks < 0) || (value.Ticks > 864000000000))
+				if ((value.Ticks < 0) || (value.Ticks > TimeSpan.TicksPerDay))
 					throw new ArgumentException();
 				_startTime = value;
 			}
@@ -82,7 +82,7 @@ namespace ActiveRoles.Common.Services.Configuration
 			{
 				// Intervals run from 600000000 ticks (1 minute) up to 24 hours; anything shorter
 				// or longer throws.
-				if ((value.Ticks < 600000000) || (value.Ticks > 864000000000))
+				if ((value.Ticks < TimeSpan.TicksPerMinute) || (value.Ticks > TimeSpan.TicksPerDay))
 					throw new ArgumentException();
 				_interval = value;
 			}
@@ -97,7 +97,7 @@ namespace ActiveRoles.Common.Services.Configuration
 			get { return _endTime; }
 			set
 			{
-				if ((value.Ticks < 0) || (value.Ticks > 864000000000))
+				if ((value.Ticks < 0) || (value.Ticks > TimeSpan.TicksPerDay))
 					throw new ArgumentException();
 				_endTime = value;
 			}
