@@ -610,7 +610,7 @@ namespace ActiveRoles.Common.Services.Configuration
       }
 
       previousYear = true;
-      moveMonthValue = 2048;
+      moveMonthValue = (int)ArsMonthEnum.December;
       for (int i = 12; i >= (currentMonth); i--)
       {
         if ((moveMonthValue & (int)monthNumbers) != 0)
