@@ -368,11 +368,11 @@ namespace ActiveRoles.Common.Services.Configuration
               catch (Exception)
               {
                 // No such day in the selected month. Get next selected month
-                int temp = month;
+                int skippedMonth = month;
                 // A wrap into the next year is kept once made, also by an earlier step.
                 month = GetNextMonth(month, Monthly.MonthNumbers, out bool wrapped);
                 isNextYear |= wrapped;
-                if (temp == month)
+                if (skippedMonth == month)
                 {
                   // No months in schedule were set
                   return null;
