@@ -38,13 +38,12 @@ namespace ActiveRoles.Common.Services.Configuration.Activities {
 		/// empty array.
 		/// </summary>
 		public XmlCRUDAttributeDefinition ToXmlObject() {
-		    var obj = new XmlCRUDAttributeDefinition {
+		    return new XmlCRUDAttributeDefinition {
 		            Name = Name,
 		            Operation = this.Operation,
 		            RemoveFromRequest = RemoveFromRequest,
 		            Values = Values.Select(item => item.ToXmlObject()).ToArray()
 		        };
-			return obj;
 		}
 
 		public static CRUDAttributeDefinition FromXmlObject(XmlCRUDAttributeDefinition obj) {

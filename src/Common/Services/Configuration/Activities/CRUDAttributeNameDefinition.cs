@@ -20,10 +20,9 @@ namespace ActiveRoles.Common.Services.Configuration.Activities {
 
 
 		public XmlCRUDAttributeNameDefinition ToXmlObject() {
-		    var obj = new XmlCRUDAttributeNameDefinition {
+		    return new XmlCRUDAttributeNameDefinition {
 		            Name = Name
 		        };
-			return obj;
 		}
 
 		public static CRUDAttributeNameDefinition FromXmlObject(XmlCRUDAttributeNameDefinition obj) {

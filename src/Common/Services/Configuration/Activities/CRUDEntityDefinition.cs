@@ -24,10 +24,9 @@ namespace ActiveRoles.Common.Services.Configuration.Activities {
 		/// show in both.
 		/// </summary>
 		public XmlCRUDEntityDefinition ToXmlObject() {
-		    var obj = new XmlCRUDEntityDefinition {
+		    return new XmlCRUDEntityDefinition {
 		            Rule = Rule
 		        };
-			return obj;
 		}
 
 		public static CRUDEntityDefinition FromXmlObject(XmlCRUDEntityDefinition obj) {

@@ -40,12 +40,11 @@ namespace ActiveRoles.Common.Services.Configuration.Activities {
         /// returned object; ScopeAndFilter is not copied.
         /// </summary>
         public XmlObjects.XmlSearchActivityDefinition ToXmlObject() {
-            var obj = new XmlObjects.XmlSearchActivityDefinition {
+            return new XmlObjects.XmlSearchActivityDefinition {
                 Description = this.Description,
                 AdditionalParameters = new XmlObjects.SearchActivityAdditionalParameters( this.AdditionalParameters ),
                 ScopeAndFilter = this.ScopeAndFilter
             };
-            return obj;
         }
 
         public static SearchActivityDefinition FromXmlObject(XmlObjects.XmlSearchActivityDefinition obj) {
