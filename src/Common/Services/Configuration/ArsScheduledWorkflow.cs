@@ -82,8 +82,7 @@ namespace ActiveRoles.Common.Services.Configuration {
 					// A null resolver keeps external entities and DTD references in the input from
 					// being fetched.
 					reader.XmlResolver = null;
-					var result = FromXml(reader);
-					return result;
+					return FromXml(reader);
 				}
 			}
 		}

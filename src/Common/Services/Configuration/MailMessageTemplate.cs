@@ -168,10 +168,9 @@ namespace ActiveRoles.Common.Services.Configuration
                         : ErrorStrings.NotificationWorkflowSummarySuccessToken;
                 // Only the arguments are encoded, so markup inside the format string itself
                 // reaches the message unchanged.
-                var summary = string.Format(format,
-                                            MailMessageTemplate.Encode(_task.WorkflowData.WorkflowName),
-                                            MailMessageTemplate.Encode(MailNotificationHelpers.GetFormattedUtcTime(timestamp)));
-                return summary;
+                return string.Format(format,
+                                     MailMessageTemplate.Encode(_task.WorkflowData.WorkflowName),
+                                     MailMessageTemplate.Encode(MailNotificationHelpers.GetFormattedUtcTime(timestamp)));
             }
         }
 
@@ -270,8 +269,7 @@ namespace ActiveRoles.Common.Services.Configuration
         {
             get
             {
-                var rootActivity = _task.WorkflowData.Activities.Get(_task.WorkflowData.RootActivity);
-                return rootActivity;
+                return _task.WorkflowData.Activities.Get(_task.WorkflowData.RootActivity);
             }
         }
 
