@@ -29,17 +29,17 @@ namespace ActiveRoles.Common.Services.Configuration
 		{
 			// The writer omits the XML declaration and indents, so the result is a readable
 			// fragment suited to embedding in other text.
-			System.Text.StringBuilder writer = new System.Text.StringBuilder();
+			System.Text.StringBuilder builder = new System.Text.StringBuilder();
 			XmlWriterSettings settings = new XmlWriterSettings();
 			settings.Indent = true;
 			settings.OmitXmlDeclaration = true;
-			using (XmlWriter w = XmlWriter.Create(writer, settings))
+			using (XmlWriter writer = XmlWriter.Create(builder, settings))
 			{
 				// Disposing the XmlWriter flushes it into the StringBuilder; reading the builder
 				// earlier could return partial output.
-				ToXml(w);
+				ToXml(writer);
 			}
-			return writer.ToString();
+			return builder.ToString();
 		}
 
 		/// <summary>
