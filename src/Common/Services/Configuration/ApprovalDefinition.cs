@@ -66,22 +66,22 @@ namespace ActiveRoles.Common.Services.Configuration
             }
         }
 
-        private RFIReviewDefinition _rfIdefinition;
+        private RFIReviewDefinition _rfiDefinition;
 
         public RFIReviewDefinition RFIDefinition
         {
             get
             {
                 // Created lazily, so the getter never returns null even after null is assigned.
-                if ( _rfIdefinition == null )
-                    _rfIdefinition = new RFIReviewDefinition();
+                if ( _rfiDefinition == null )
+                    _rfiDefinition = new RFIReviewDefinition();
 
-                return _rfIdefinition;
+                return _rfiDefinition;
             }
 
             set
             {
-                _rfIdefinition = value;
+                _rfiDefinition = value;
             }
         }
 

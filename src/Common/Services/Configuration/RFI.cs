@@ -145,7 +145,7 @@ namespace ActiveRoles.Common.Services.Configuration {
 	#region RFIReviewDefinition class
 	public class RFIReviewDefinition
 	{
-		private readonly AttributeNameCollection _RFIattributesNames = new AttributeNameCollection();
+		private readonly AttributeNameCollection _rfiAttributesNames = new AttributeNameCollection();
 		private readonly ActionButtonDefinitionCollection _actionButtons = new ActionButtonDefinitionCollection();
 
 		private readonly AttributeNameCollection _targetObjectAttributeNames = new AttributeNameCollection();
@@ -153,7 +153,7 @@ namespace ActiveRoles.Common.Services.Configuration {
 		[XmlElement("RFIAttributesNames")]
 		public AttributeNameCollection RFIAttributesNames
 		{
-			get { return _RFIattributesNames; }
+			get { return _rfiAttributesNames; }
 		}
 
 		[XmlElement("RFIInstruction")]
