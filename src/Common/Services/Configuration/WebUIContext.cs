@@ -98,9 +98,9 @@ namespace ActiveRoles.Common.Services.Configuration
                 try
                 {
                     Uri webInterfaceAddress = new Uri( baseUrl, UriKind.Absolute );
-                    Uri approveTaskUri = new Uri( webInterfaceAddress,
+                    Uri pendingTasksUri = new Uri( webInterfaceAddress,
                         WebUIConstants.PendingTasksURL );
-                    url = approveTaskUri.ToString();
+                    url = pendingTasksUri.ToString();
                 }
                 catch ( Exception e )
                 {
@@ -232,9 +232,9 @@ namespace ActiveRoles.Common.Services.Configuration
                 try
                 {
                     Uri webInterfaceAddress = new Uri( baseUrl, UriKind.Absolute );
-                    Uri operationDetailsUri = new Uri( webInterfaceAddress,
+                    Uri runHistoryUri = new Uri( webInterfaceAddress,
                         string.Format( WebUIConstants.RunHistoryURL, operationID ) );
-                    url = operationDetailsUri.ToString();
+                    url = runHistoryUri.ToString();
                 }
 
                 catch ( Exception e )
