@@ -460,9 +460,9 @@ namespace ActiveRoles.Common.Services
         /// groups that fail TryParse. A source above Int32 range or a number above Int64 range is
         /// rejected by overflow, e.g. "3000000000-1" fails. A null argument makes Match throw.
         /// </summary>
-        public static bool IsValidID(string taskID)
+        public static bool IsValidID(string operationID)
         {
-            Match m = OperationIdRegex.Match(taskID);
+            Match m = OperationIdRegex.Match(operationID);
             if (m == null)
                 return false;
             string src = m.Groups["src"].Value;
