@@ -357,13 +357,13 @@ namespace ActiveRoles.Common.Services
             // collection.
             foreach (XmlObjects.XmlArActivityData xmlObj in xmlObjects)
             {
-                var obj = ArActivityData.FromXmlObject(xmlObj);
-                if (obj == null)
+                var activityData = ArActivityData.FromXmlObject(xmlObj);
+                if (activityData == null)
                     continue;
                 UniqueArActivityDataCollection activities;
-                if (!result._activitiesByName.TryGetValue(obj.Name, out activities))
-                    result._activitiesByName[obj.Name] = activities = new UniqueArActivityDataCollection();
-                activities.Add(obj);
+                if (!result._activitiesByName.TryGetValue(activityData.Name, out activities))
+                    result._activitiesByName[activityData.Name] = activities = new UniqueArActivityDataCollection();
+                activities.Add(activityData);
             }
             return result;
         }

@@ -22,29 +22,29 @@ namespace ActiveRoles.Common.Services
         /// </summary>
         public static XmlExecutionReportBaseItem CreateXmlReportItem(ExecutionReportItemType type)
         {
-            XmlExecutionReportBaseItem obj;
+            XmlExecutionReportBaseItem xmlItem;
             switch (type)
             {
                 case ExecutionReportItemType.Section:
-                    obj = new XmlExecutionReportSection();
+                    xmlItem = new XmlExecutionReportSection();
                     break;
                 case ExecutionReportItemType.Operation:
-                    obj = new XmlExecutionReportOperationItem();
+                    xmlItem = new XmlExecutionReportOperationItem();
                     break;
                 case ExecutionReportItemType.AttributeTable:
-                    obj = new XmlExecutionReportAttributeTableItem();
+                    xmlItem = new XmlExecutionReportAttributeTableItem();
                     break;
                 case ExecutionReportItemType.ObjectList:
-                    obj = new XmlExecutionReportObjectListItem();
+                    xmlItem = new XmlExecutionReportObjectListItem();
                     break;
                 case ExecutionReportItemType.List:
-                    obj = new XmlExecutionReportList();
+                    xmlItem = new XmlExecutionReportList();
                     break;
                 default:
-                    obj = new XmlExecutionReportTextItem();
+                    xmlItem = new XmlExecutionReportTextItem();
                     break;
             }
-            return obj;
+            return xmlItem;
         }
 
         /// <summary>

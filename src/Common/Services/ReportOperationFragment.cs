@@ -76,40 +76,40 @@ namespace ActiveRoles.Common.Services
         /// </summary>
         public XmlReportOperationFragment ToXmlObject()
         {
-            XmlReportOperationFragment xmlReqOpF = new XmlReportOperationFragment();
-            xmlReqOpF.Id = ID;
+            XmlReportOperationFragment xmlFragment = new XmlReportOperationFragment();
+            xmlFragment.Id = ID;
             // Guid.Empty is written as the all-zero string rather than omitted, so a fragment
             // whose Guid was never set still produces a Guid value.
-            xmlReqOpF.Guid = Guid.ToString();
-            xmlReqOpF.ParentId = ParentID;
-            xmlReqOpF.ParentType = ParentType;
-            xmlReqOpF.Type = Type;
-            xmlReqOpF.Status = Status;
-            xmlReqOpF.LastModified = LastModified;
-            xmlReqOpF.Saved = Saved;
-            xmlReqOpF.Initiator = Initiator;
-            xmlReqOpF.Target = Target;
+            xmlFragment.Guid = Guid.ToString();
+            xmlFragment.ParentId = ParentID;
+            xmlFragment.ParentType = ParentType;
+            xmlFragment.Type = Type;
+            xmlFragment.Status = Status;
+            xmlFragment.LastModified = LastModified;
+            xmlFragment.Saved = Saved;
+            xmlFragment.Initiator = Initiator;
+            xmlFragment.Target = Target;
             if (TargetLinks != null)
             {
                 // A fresh array is used so later changes to either array's slots do not show in
                 // the other. The LinkInformation elements themselves stay shared.
-                xmlReqOpF.TargetLinks = new LinkInformation[TargetLinks.Length];
-                TargetLinks.CopyTo(xmlReqOpF.TargetLinks, 0);
+                xmlFragment.TargetLinks = new LinkInformation[TargetLinks.Length];
+                TargetLinks.CopyTo(xmlFragment.TargetLinks, 0);
             }
             if(RequestFragment != null)
             {
                 // The Request is wrapped in an XmlOperationRequest. FromXmlObject reads it back
                 // only when both the wrapper and its inner Request are present.
-                xmlReqOpF.RequestFragment = new XmlOperationRequest();
-                xmlReqOpF.RequestFragment.Request = RequestFragment.ToXmlObject();
+                xmlFragment.RequestFragment = new XmlOperationRequest();
+                xmlFragment.RequestFragment.Request = RequestFragment.ToXmlObject();
             }
             // An empty collection leaves PreviousAttributes unset in the XML, rather than writing
             // an empty array.
             if (PreviousAttributes.Count > 0)
             {
-                xmlReqOpF.PreviousAttributes = RequestSerializationHelpers.ConvertArsAttributeCollectionToXmlObjectArray(PreviousAttributes);
+                xmlFragment.PreviousAttributes = RequestSerializationHelpers.ConvertArsAttributeCollectionToXmlObjectArray(PreviousAttributes);
             }
-            return xmlReqOpF;
+            return xmlFragment;
         }
         /// <summary>
         /// Rebuilds a fragment from its XML form. xmlObject must not be null, because its members

@@ -51,9 +51,9 @@ namespace ActiveRoles.Common.Services.AccessRules
         {
             if (name == null)
                 throw new ArgumentNullException("name");
-            ClaimType obj;
-            _claims.TryGetValue(name, out obj);
-            return obj;
+            ClaimType claim;
+            _claims.TryGetValue(name, out claim);
+            return claim;
         }
 
         public bool IsAttributePresent(string name)

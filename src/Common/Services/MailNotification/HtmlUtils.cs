@@ -113,11 +113,11 @@ namespace ActiveRoles.Common.Services.MailNotification
         /// </summary>
         public static void CombineXhtmlBody(XmlDocument source, XmlDocument destination)
         {
-            var m_nsmgr = new XmlNamespaceManager(destination.NameTable);
-            m_nsmgr.AddNamespace("h", "http://www.w3.org/1999/xhtml");
+            var namespaceManager = new XmlNamespaceManager(destination.NameTable);
+            namespaceManager.AddNamespace("h", "http://www.w3.org/1999/xhtml");
 
-            var bodySource = source.SelectSingleNode("//h:body", m_nsmgr);
-            var bodyDestination = destination.SelectSingleNode("//h:body", m_nsmgr);
+            var bodySource = source.SelectSingleNode("//h:body", namespaceManager);
+            var bodyDestination = destination.SelectSingleNode("//h:body", namespaceManager);
 
             if (bodySource == null || bodyDestination == null) return;
             foreach (XmlNode node in bodySource.ChildNodes)
