@@ -154,10 +154,8 @@ namespace ActiveRoles.Common.Services
 
 		public static ArsMailMessage FromXml (string xml)
 		{
-			XmlMailMessage dest = (XmlMailMessage)Request.XmlSerializer.Deserialize (
-				typeof (XmlMailMessage), xml);
-
-			return FromXmlObject (dest);
+			return FromXmlObject ((XmlMailMessage)Request.XmlSerializer.Deserialize (
+				typeof (XmlMailMessage), xml));
 		}
 
 		public XmlMailMessage ToXmlObject ()

@@ -337,7 +337,6 @@ namespace ActiveRoles.Common.Services
             }
 
             Guid emptyGuid = new Guid("00000000-0000-0000-0000-000000000000");
-            Guid currentWorkflowTaskGuid = request.CurrentWorkflowTaskGuid;
 
             // If specific workflow task guid is not defined (all zeros Guid), use
             // the workflow task for first activity in the list of operation tasks.

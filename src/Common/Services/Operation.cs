@@ -326,9 +326,7 @@ namespace ActiveRoles.Common.Services
 
         public static Operation FromXml(string xml)
         {
-            object o = Request.XmlSerializer.Deserialize(typeof(XmlOperation), xml);
-
-            return FromXmlObject((XmlOperation)o);
+            return FromXmlObject((XmlOperation)Request.XmlSerializer.Deserialize(typeof(XmlOperation), xml));
         }
 
         /// <summary>

@@ -82,8 +82,8 @@ namespace ActiveRoles.Common.Services
         {
             // The root type is passed in explicitly, so XML with a different root element fails to
             // deserialize.
-            var root = ActiveRoles.Requests.Request.XmlSerializer.Deserialize(typeof(XmlOperationActionRecord), xml);
-            return FromXmlObject((XmlOperationActionRecord)root);
+            return FromXmlObject((XmlOperationActionRecord)ActiveRoles.Requests.Request.XmlSerializer.Deserialize(
+                typeof(XmlOperationActionRecord), xml));
         }
 
         /// <summary>Serializes this <b>OperationActionRecord</b> to XML.</summary>

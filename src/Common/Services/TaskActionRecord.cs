@@ -56,9 +56,8 @@ namespace ActiveRoles.Common.Services
 
         public static TaskActionRecord FromXml(string xml)
         {
-            object o = ActiveRoles.Requests.Request.XmlSerializer.Deserialize(typeof(XmlTaskActionRecord), xml);
-
-            return FromXmlObject((XmlTaskActionRecord)o);
+            return FromXmlObject((XmlTaskActionRecord)ActiveRoles.Requests.Request.XmlSerializer.Deserialize(
+                typeof(XmlTaskActionRecord), xml));
         }
 
         public string ToXml()

@@ -24,8 +24,7 @@ namespace ActiveRoles.Common.Services
         public void SortByID()
         {
             // This cast holds only because the constructor always supplies a List<Task>.
-            List<Task> l = (List<Task>)this.Items;
-            l.Sort(comparison);
+            ((List<Task>)this.Items).Sort(comparison);
         }
 
         /// <summary>

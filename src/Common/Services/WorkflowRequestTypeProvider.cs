@@ -542,8 +542,7 @@ namespace ActiveRoles.Common.Services
         static public object ConvertExecuteTaskActionResponseToXmlObject(ExecuteTaskActionRequest request)
         {
             // These actions carry no response data, so an empty response object is sent.
-            XmlExecuteTaskActionResponse xmlResponse = new XmlExecuteTaskActionResponse();
-            return xmlResponse;
+            return new XmlExecuteTaskActionResponse();
         }
 
 
@@ -551,8 +550,7 @@ namespace ActiveRoles.Common.Services
 
         static public object ConvertExecuteOperationActionResponseToXmlObject(ExecuteOperationActionRequest request)
         {
-            XmlExecuteOperationActionResponse xmlResponse = new XmlExecuteOperationActionResponse();
-            return xmlResponse;
+            return new XmlExecuteOperationActionResponse();
         }
 
 
