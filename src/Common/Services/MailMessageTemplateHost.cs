@@ -336,11 +336,9 @@ namespace ActiveRoles.Common.Services
                 appDomainHelper.TraceInformation(string.Format("[MailMessageTemplateHost.ProcessRequest]: webInterfaceUrl = '{0}'", webInterfaceUrl));
             }
 
-            Guid emptyGuid = new Guid("00000000-0000-0000-0000-000000000000");
-
             // If specific workflow task guid is not defined (all zeros Guid), use
             // the workflow task for first activity in the list of operation tasks.
-            WorkflowTask wfTask = (request.CurrentWorkflowTaskGuid == emptyGuid)
+            WorkflowTask wfTask = (request.CurrentWorkflowTaskGuid == Guid.Empty)
                 ? request.OperationTasks?.OfType<WorkflowTask>().FirstOrDefault()
                 : request.OperationTasks?.OfType<WorkflowTask>().FirstOrDefault(e => e.Guid == request.CurrentWorkflowTaskGuid);
 
