@@ -48,8 +48,7 @@ namespace ActiveRoles.XmlObjects
             // Returns null instead of throwing when the XML deserializes to some other type.
             if (xml == null) throw new ArgumentNullException("xml");
 
-            object obj = Request.XmlSerializer.Deserialize(typeof(XmlAccessRuleDefinitionContext), xml);
-            return obj as XmlAccessRuleDefinitionContext;
+            return Request.XmlSerializer.Deserialize(typeof(XmlAccessRuleDefinitionContext), xml) as XmlAccessRuleDefinitionContext;
         }
 
         private readonly List<ActiveRoles.Common.Services.ClaimType> _claimTypes = new List<ActiveRoles.Common.Services.ClaimType>();
